@@ -22,6 +22,7 @@ public class LevelLocker : MonoBehaviour
         }
 
         // Tiles register themselves in Awake, so all are listed before this Start runs.
+        levelBoxes.RemoveAll(levelBox => levelBox == null); // tiles of a visit that ended without a level start
         foreach (LevelBoxScript levelBox in levelBoxes) {
             if (int.Parse(levelBox.gameObject.name)-1 > highestLevelId) {
                 levelBox.LockLevel();

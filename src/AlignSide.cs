@@ -1,0 +1,9 @@
+public enum AlignSide
+{
+    None,
+    Up,
+    Down,
+    Left,
+    Right,
+    HorizontalCenter
+}

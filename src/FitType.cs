@@ -1,0 +1,5 @@
+public enum FitType
+{
+    None,
+    Width
+}

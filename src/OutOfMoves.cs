@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// Notice raised when a moves level runs out of moves: buy more moves or give up.
+/// </summary>
+public class OutOfMoves : MonoBehaviour
+{
+    public static OutOfMoves Instance;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    public void Popup()
+    {
+        ScreenManager.PopUp(gameObject);
+        transform.position = new Vector3(0, transform.position.y, transform.position.z);
+        transform.localScale = Vector3.one * 1.2f;
+        iTween.ScaleTo(gameObject, Vector3.one, .5f);
+        ScreenManager.HideExtraThings();
+    }
+
+    public void BuyMoves()
+    {
+        HidePopup();
+        BuyMoreMovesPopup.Instance.Popup();
+    }
+
+    public void GiveUp()
+    {
+        HidePopup();
+        FailedPopup.Instance.Popup();
+    }
+
+    private void HidePopup()
+    {
+        transform.position = new Vector3(5000, transform.position.y, transform.position.z);
+        ScreenManager.Instance.NullThePopup();
+    }
+}
