@@ -31,9 +31,8 @@ public class GameIAP : MonoBehaviour
 
     public static void Purchase(string productId)
     {
-        if (AppStore.Purchase(productId))
-            Debug.Log("Purchased " + productId + ", which grants nothing yet.");
-        else if (BuyMessage.Instance != null)
+        // The store stand-in never reports a purchase as paid.
+        if (!AppStore.Purchase(productId) && BuyMessage.Instance != null)
             BuyMessage.Instance.Popup("The purchase was not completed.");
     }
 }

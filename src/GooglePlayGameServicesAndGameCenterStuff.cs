@@ -14,9 +14,6 @@ public class GooglePlayGameServicesAndGameCenterStuff : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        // The buttons of the scene before are gone; this scene's buttons subscribe in their Start.
-        onSignIn = null;
-        onSignOut = null;
     }
 
     public void SignIn()

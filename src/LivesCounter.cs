@@ -57,6 +57,8 @@ public class LivesCounter : MonoBehaviour {
 			// seconds (200 s in the example) counting toward the next life.
 			timeToCheckWith = currentTime - (timeElapsed - regenDuration * lifeRewards) * 10000000L;
 			GameDataManagement.SaveTime(timeToCheckWith);
+			// Only the carried seconds stay elapsed, so Update does not reward the same periods again.
+			timeElapsed -= regenDuration * lifeRewards;
 		}
 
         if (lives < maxLivesValue)
