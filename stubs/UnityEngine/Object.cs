@@ -301,11 +301,6 @@ namespace UnityEngine
 			return Engine.StartRoutine(this, routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Engine.StopWhere(c => c.owner == this);
-		}
-
 		public static void print(object message)
 		{
 			Debug.Log(message);

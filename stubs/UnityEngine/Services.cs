@@ -96,7 +96,6 @@ namespace UnityEngine
 		class Saved
 		{
 			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
 			public Dictionary<string, string> strings = new Dictionary<string, string>();
 		}
 
@@ -145,7 +144,6 @@ namespace UnityEngine
 		{
 			Saved s = Load();
 			s.ints.Remove(key);
-			s.floats.Remove(key);
 			s.strings.Remove(key);
 			return s;
 		}
@@ -153,31 +151,8 @@ namespace UnityEngine
 		public static int GetInt(string key) { return Get(Load().ints, key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(Load().ints, key, defaultValue); }
 		public static void SetInt(string key, int value) { Set(s => s.ints, key, value); }
-		public static float GetFloat(string key) { return Get(Load().floats, key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(Load().floats, key, defaultValue); }
-		public static void SetFloat(string key, float value) { Set(s => s.floats, key, value); }
 		public static string GetString(string key) { return Get(Load().strings, key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(Load().strings, key, defaultValue); }
 		public static void SetString(string key, string value) { Set(s => s.strings, key, value ?? ""); }
-
-		public static bool HasKey(string key)
-		{
-			Saved s = Load();
-			return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Load();
-			saved = new Saved();
-			Save();
-		}
 
 		public static void Save()
 		{
