@@ -110,4 +110,9 @@ public class DestroyerTutorial : BaseTutorial
 	void Update () {
 	
 	}
+
+	void OnDestroy ()
+	{
+		GameController.onDestroyBallEvent -= Step3;
+	}
 }

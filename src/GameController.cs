@@ -617,9 +617,7 @@ public class GameController : MonoBehaviour {
 
     void SetTimeCounter(int value)
     {
-        // && binds tighter than ||, so a "Boss" level always takes this branch whatever the other
-        // terms are.
-        if (Application.loadedLevelName != "07 Level Editor" && !unknownTime && (levelInfo.type == "Normal") || (levelInfo.type == "Boss")) {
+        if (Application.loadedLevelName != "07 Level Editor" && !unknownTime && (levelInfo.type == "Normal" || levelInfo.type == "Boss")) {
             // Shows the limit minus the value.
             timeCounter.text = (((int)GameController.lastKnownTime) - value).ToString();
         }
@@ -630,7 +628,7 @@ public class GameController : MonoBehaviour {
 
     void SetMovesCounter(int value)
     {
-        if (Application.loadedLevelName != "07 Level Editor" && !unknownMoveCount && (levelInfo.type == "Normal") || (levelInfo.type == "Boss")) {
+        if (Application.loadedLevelName != "07 Level Editor" && !unknownMoveCount && (levelInfo.type == "Normal" || levelInfo.type == "Boss")) {
             movesCounter.text = (lastKnownMoves - value).ToString();
         }
         else {

@@ -38,5 +38,12 @@ public class GooglePlaySignIn : MonoBehaviour {
   void Update () {
 
   }
+  void OnDestroy () {
+    GPGManager.authenticationSucceededEvent -= Hide;
+    GPGManager.authenticationFailedEvent -= Show;
+    GPGManager.userSignedOutEvent -= Show;
+    GooglePlayGameServicesAndGameCenterStuff.onSignOut -= Show;
+    GooglePlayGameServicesAndGameCenterStuff.onSignIn -= Hide;
+  }
 
 }

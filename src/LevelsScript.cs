@@ -57,11 +57,10 @@ public class LevelsScript : MonoBehaviour
 	
     void MoveRight(int times)
     {
-        // This only checks the starting page, so the caller must keep times within the worlds that
-        // remain.
+        // The target stops at the last world, however many times the caller asks for.
         if(targetX > -(stepSize*(numberOfWorlds-1)))
         {
-            targetX -= stepSize * times;
+            targetX = Mathf.Max(targetX - stepSize * times, -(stepSize*(numberOfWorlds-1)));
             // The page index is 1-based: targetX = -2*stepSize gives 3.
             currentStageHighlight = (int)(((-targetX)/stepSize))+1;
             print(currentStageHighlight);

@@ -115,4 +115,10 @@ public class UndoTutorial : BaseTutorial
 	void Update () {
 	
 	}
+
+	void OnDestroy ()
+	{
+		GameController.onMoveBallEvent -= Step1;
+		GameController.onMoveBallEvent -= Step2;
+	}
 }

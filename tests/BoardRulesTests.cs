@@ -94,4 +94,47 @@ public class BoardRulesTests : GameTest
         Assert.Equal(new Vector3(-200, 40, -1), white.transform.position);
         Assert.False(GameController.Instance.UndoLastMove());
     }
+
+    [Fact]
+    public void EditorShowsTheLimitsOfABossLevelAsOfANormalOne()
+    {
+        Run("click \"Editor Button\"", "click b055");
+        Assert.Equal("90", Text("Time Counter"));
+        Assert.Equal("20", Text("Moves Counter"));
+    }
+
+    [Fact]
+    public void LeftTutorialsAndAnOldSignInButtonGetNoMoreEvents()
+    {
+        string[] leave = { "click Back", "send \"Confirm Exit\" Exit", "click \"Levels Back\"" };
+        PlayLevel(4);
+        Run(leave);
+        PlayLevel(1);
+        Run("down -120 40", "up", "key RightArrow", "wait 0.5");
+        Run(leave);
+        PlayLevel(5);
+        Run("click \"Destroyer Next\"", "click \"Destroyer Button\"");
+        Run(leave);
+        GameplayTests.Known(4);
+        PlayLevel(4);
+        Run("click \"Destroyer Button\"", "down -120 40", "up", "wait 1.1");
+        Run(leave);
+        Run("click \"Sign In\"");
+        string printed = Printed();
+        Assert.Contains("Explosion", printed);
+        Assert.DoesNotContain("Exception", printed);
+        Assert.DoesNotContain("inactive", printed);
+    }
+
+    [Fact]
+    public void ComingBackFromTheLastLevelStopsAtTheLastWorld()
+    {
+        while (World.Levels.Count < 80)
+        {
+            World.Levels.Add(World.Levels[0]);
+        }
+        GameDataManagement.lastFinishedLevel = 79;
+        Run("click Play", "wait 0.2");
+        Assert.Equal(-1920, GameObject.Find("Tables").transform.position.x);
+    }
 }
