@@ -131,7 +131,6 @@ public static partial class Scenes
         GameObject go = Make("Main Camera", null, 0, 0, -10);
         go.tag = "MainCamera";
         Camera camera = go.AddComponent<Camera>();
-        camera.orthographic = true;
         go.AddComponent<tk2dCamera>();
         return go;
     }

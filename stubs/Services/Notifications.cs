@@ -6,8 +6,6 @@ using System.Collections.Generic;
 public enum EnumTimeType
 {
 	Seconds,
-	Minutes,
-	Hours,
 	Days
 }
 

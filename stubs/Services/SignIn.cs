@@ -22,7 +22,7 @@ public static class GPGManager
 
 public static class PlayGameServices
 {
-	public const string LocalPlayerId = "local-player";
+	const string LocalPlayerId = "local-player";
 
 	static bool signedIn;
 
@@ -36,11 +36,5 @@ public static class PlayGameServices
 		signedIn = true;
 		Console.WriteLine("Signed in: " + LocalPlayerId);
 		GPGManager.RaiseSucceeded(LocalPlayerId);
-	}
-
-	// Host side: signed out, without raising any event.
-	public static void Reset()
-	{
-		signedIn = false;
 	}
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 	// Orthographic: world = camera position + (screen - centre) * (2 * orthographicSize / Screen.height).
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 480f;
 
 		// The enabled camera on the active object tagged "MainCamera".
@@ -64,18 +63,17 @@ namespace UnityEngine
 	{
 	}
 
-	// An axis-aligned box: centred at the object's position + center, half extents size / 2 times
+	// An axis-aligned box: centred at the object's position, half extents size / 2 times
 	// the object's lossy scale; rotation is ignored.
 	public class BoxCollider : Collider
 	{
-		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 
 		// Rays go along +z: a hit when the box spans the origin's x and y and reaches into
 		// [origin.z, origin.z + maxDistance].
 		internal bool Hit(Ray ray, float maxDistance, out float distance)
 		{
-			Vector3 c = transform.position + center;
+			Vector3 c = transform.position;
 			Vector3 half = Vector3.Scale(size, transform.lossyScale) / 2f;
 			Vector3 o = ray.origin;
 			distance = Math.Max(c.z - Math.Abs(half.z) - o.z, 0f);
@@ -113,7 +111,7 @@ namespace UnityEngine
 			{
 				return false;
 			}
-			hitInfo = new RaycastHit { collider = best, distance = bestDistance, point = ray.origin + ray.direction * bestDistance };
+			hitInfo = new RaycastHit { collider = best };
 			return true;
 		}
 	}

@@ -93,10 +93,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object", true)
-		{
-		}
-
 		public GameObject(string name) : this(name, true)
 		{
 		}
@@ -117,7 +113,7 @@ namespace UnityEngine
 
 		public Transform transform { get { return tf; } }
 		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return active; } }
+		internal bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy
 		{
@@ -177,7 +173,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		// Active scene objects only; a name, or a path such as "A/B" ("/A/B" from a root).
 		public static GameObject Find(string name)
@@ -278,7 +273,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return go.audio; } }
 		public Camera camera { get { return go.camera; } }
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
-		public Collider collider { get { return go.collider; } }
 
 		internal Component CloneFor(GameObject owner)
 		{
@@ -291,7 +285,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		public bool enabled = true;
+		internal bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -14,7 +14,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return Engine.FrameTime; } }
-		public static float time { get { return (float)Engine.time; } }
 	}
 
 	// Keys are held for one frame; the pointer is mouse button 0 and, while pressed, one touch.
@@ -313,7 +312,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
+		bool isDone { get { return task.IsCompleted; } }
 		public string error { get { return isDone ? failure : null; } }
 		public string text { get { return isDone && content != null ? content : ""; } }
 	}

@@ -17,7 +17,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
-		public Quaternion localRotation { get { return lr; } set { lr = value; } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
 
 		public Vector3 position
@@ -38,7 +37,7 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return parentTf == null ? ls : Vector3.Scale(parentTf.lossyScale, ls); }
 		}
@@ -170,8 +169,6 @@ namespace UnityEngine
 		{
 			return Find(path);
 		}
-
-		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index)
 		{
