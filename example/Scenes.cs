@@ -130,7 +130,7 @@ public static partial class Scenes
     {
         GameObject go = Make("Main Camera", null, 0, 0, -10);
         go.tag = "MainCamera";
-        Camera camera = go.AddComponent<Camera>();
+        go.AddComponent<Camera>();
         go.AddComponent<tk2dCamera>();
         return go;
     }
