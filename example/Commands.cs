@@ -65,6 +65,12 @@ public class Commands
                 Host.RunSeconds(ParseFloat(words[1]));
                 return true;
             }
+            if (command == "focus" && (words[1] == "true" || words[1] == "false"))
+            {
+                Host.SetFocus(words[1] == "true");
+                Host.RunFrame();
+                return true;
+            }
             if (command == "key")
             {
                 KeyCode key;
@@ -96,13 +102,18 @@ public class Commands
             {
                 return Error("no active object " + words[1]);
             }
-            if (words.Count == 3)
+            object arg = words.Count == 4 ? ParseArgument(words[3]) : null;
+            if (!Scenes.Sends(go, words[2], arg))
+            {
+                return Error("no button sends " + words[2] + " to " + words[1]);
+            }
+            if (arg == null)
             {
                 go.SendMessage(words[2]);
             }
             else
             {
-                go.SendMessage(words[2], ParseArgument(words[3]));
+                go.SendMessage(words[2], arg);
             }
             Host.RunFrame();
             return true;

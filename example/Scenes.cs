@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -14,6 +16,8 @@ public static partial class Scenes
 
     static readonly string[] productIds = { "stars.small", "stars.medium", "stars.large" };
     static readonly string[] prices = { "$0.99", "$2.99", "$4.99" };
+    // What the scenes' buttons send: `send` delivers these alone.
+    static readonly List<Tuple<GameObject, string, object>> wired = new List<Tuple<GameObject, string, object>>();
 
     public static void Register()
     {
@@ -65,6 +69,8 @@ public static partial class Scenes
 
     public static tk2dUIItem Wire(tk2dUIItem item, GameObject target, string method, object arg = null)
     {
+        wired.RemoveAll(w => w.Item1 == null);
+        wired.Add(Tuple.Create(target, method, arg));
         item.OnClick += () =>
         {
             if (arg == null)
@@ -77,6 +83,14 @@ public static partial class Scenes
             }
         };
         return item;
+    }
+
+    /// <summary>
+    /// Whether a button of the loaded scenes sends that message to `target`.
+    /// </summary>
+    public static bool Sends(GameObject target, string method, object arg)
+    {
+        return wired.Exists(w => w.Item1 == target && w.Item2 == method && Equals(w.Item3, arg));
     }
 
     public static BoxCollider Box(GameObject go, float width, float height)
@@ -114,6 +128,18 @@ public static partial class Scenes
     {
         GameObject popup = Popup(name);
         popup.AddComponent<T>();
+        return popup;
+    }
+
+    /// <summary>
+    /// The popup's buttons, each named after the message it sends to the popup.
+    /// </summary>
+    static GameObject Buttons(GameObject popup, params string[] methods)
+    {
+        for (int i = 0; i < methods.Length; i++)
+        {
+            Button(methods[i], popup, (i - (methods.Length - 1) / 2f) * 200, -250, popup, methods[i]);
+        }
         return popup;
     }
 
@@ -166,7 +192,7 @@ public static partial class Scenes
         Text("Version", null, 260, -450).gameObject.AddComponent<VersionChecker>();
 
         tk2dUIItem play = Button("Play", null, 0, 40, screens, "LoadScene", Levels);
-        Text("Play Label", play.gameObject, 0, 0, "Play");
+        Localized(Text("Play Label", play.gameObject, 0, 0, "Play"));
 
         ShareButton share = Button("Share", null, -200, -320).gameObject.AddComponent<ShareButton>();
         share.androidUrl = "https://example.com/android";
@@ -192,7 +218,9 @@ public static partial class Scenes
         banner.alignSide = AlignSide.Up;
         banner.paddingY = -40;
         GameObject footer = Make("Footer", null, 0, -400);
-        AlignObject note = Text("Footer Note", null, 0, -380, "Made with care").gameObject.AddComponent<AlignObject>();
+        tk2dTextMesh footerNote = Text("Footer Note", null, 0, -380, "Made with care");
+        Localized(footerNote);
+        AlignObject note = footerNote.gameObject.AddComponent<AlignObject>();
         note.alignSide = AlignSide.Down;
         note.paddingY = 30;
         note.parentToBe = footer;
@@ -221,11 +249,12 @@ public static partial class Scenes
         counter.livesText = lives;
         counter.livesTime = Text("Lives Time", lives.gameObject, 80, 0);
         counter.livesFull = Text("Lives Full", lives.gameObject, 80, 0, "Full");
+        Localized(counter.livesFull);
         lives.gameObject.AddComponent<tk2dUIItem>().OnClick += counter.LevelScreenOutOfLivesPopup;
         Text("Next Life", null, -200, 400).gameObject.AddComponent<SetLivesTimer>();
 
         MakeStars(200, 440);
-        Popup<OutOfLives>("Out Of Lives");
+        Buttons(Popup<OutOfLives>("Out Of Lives"), "GiveMoreLives", "Close");
         MakeStarsPopup();
         MakeBuyMessage();
     }
@@ -270,7 +299,10 @@ public static partial class Scenes
         string[] names = { "Small Price", "Medium Price", "Large Price" };
         for (int i = 0; i < productIds.Length; i++)
         {
-            Text(names[i], popup, 0, 100 - i * 100).gameObject.AddComponent<LocalPrice>().productId = productIds[i];
+            tk2dTextMesh price = Text(names[i], popup, 0, 100 - i * 100);
+            price.gameObject.AddComponent<LocalPrice>().productId = productIds[i];
+            // The price is the button that buys its product.
+            Wire(price.gameObject.AddComponent<tk2dUIItem>(), popup, "Buy", productIds[i]);
         }
         Button("Stars Close", popup, 0, -250, popup, "Close");
         return popup;
@@ -280,5 +312,6 @@ public static partial class Scenes
     {
         GameObject popup = Popup("Buy Message");
         popup.AddComponent<BuyMessage>().textMesh = Text("Message", popup, 0, 0);
+        Buttons(popup, "Close");
     }
 }

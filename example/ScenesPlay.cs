@@ -18,9 +18,14 @@ public static partial class Scenes
         GameObject objective = Popup("Objective Popup");
         ObjectivePopup popup = objective.AddComponent<ObjectivePopup>();
         popup.popUpIcon = Sprite("Objective Icon", objective, 0, 150);
-        popup.movesDescription = Text("Moves Goal", objective, 0, 50, "Finish within the moves").gameObject;
-        popup.timeDescription = Text("Time Goal", objective, 0, 50, "Finish within the time").gameObject;
+        tk2dTextMesh movesGoal = Text("Moves Goal", objective, 0, 50, "Finish within the moves");
+        tk2dTextMesh timeGoal = Text("Time Goal", objective, 0, 50, "Finish within the time");
+        Localized(movesGoal);
+        Localized(timeGoal);
+        popup.movesDescription = movesGoal.gameObject;
+        popup.timeDescription = timeGoal.gameObject;
         popup.playButton = Button("Play", objective, 0, -150, objective, "Play");
+        Button("Close", objective, 0, -250, objective, "Close");
         Localized(Text("Play Label", popup.playButton.gameObject, 0, 0, "Play"));
 
         MakeTutorial<DestroyerTutorial>("Destroyer Tutorial", "Destroyer Next");
@@ -159,7 +164,7 @@ public static partial class Scenes
         lives.gameObject.AddComponent<LivesCounter>().livesText = lives;
         MakeStars(200, 370);
 
-        GameObject cleared = Popup("Cleared Popup");
+        GameObject cleared = Buttons(Popup("Cleared Popup"), "Restart", "Close");
         ClearedScript clearedScript = cleared.AddComponent<ClearedScript>();
         clearedScript.clearedOrFailed = Title("Cleared Title", cleared, "Level Cleared", gameplay);
         clearedScript.shade = Make("Shade", cleared, 0, 0, 1);
@@ -179,17 +184,17 @@ public static partial class Scenes
         clearedScript.goldBall3Sound = Clip("Gold Ball 3");
         clearedScript.shimmer = Clip("Shimmer");
 
-        Title("Failed Title", Popup<FailedPopup>("Failed Popup"), "Level Failed", gameplay);
-        Popup<OutOfLives>("Out Of Lives");
-        Title("Out Of Moves Title", Popup<OutOfMoves>("Out Of Moves"), "Out of Moves", gameplay);
-        Title("Time Is Up Title", Popup<TimeIsUp>("Time Is Up"), "Time's Up", gameplay);
-        Title("Buy Moves Title", Popup<BuyMoreMovesPopup>("Buy Moves"), "Buy", gameplay);
-        Popup<BuyMoreTimePopup>("Buy Time");
-        Popup<BuyUndosPopup>("Buy Undos");
-        Popup<BuyDestroyers>("Buy Destroyers");
+        Title("Failed Title", Buttons(Popup<FailedPopup>("Failed Popup"), "Retry", "Close"), "Level Failed", gameplay);
+        Buttons(Popup<OutOfLives>("Out Of Lives"), "GiveMoreLives", "Close");
+        Title("Out Of Moves Title", Buttons(Popup<OutOfMoves>("Out Of Moves"), "BuyMoves", "GiveUp"), "Out of Moves", gameplay);
+        Title("Time Is Up Title", Buttons(Popup<TimeIsUp>("Time Is Up"), "BuyTime", "GiveUp"), "Time's Up", gameplay);
+        Title("Buy Moves Title", Buttons(Popup<BuyMoreMovesPopup>("Buy Moves"), "Buy", "Close"), "Buy", gameplay);
+        Buttons(Popup<BuyMoreTimePopup>("Buy Time"), "Buy", "Close");
+        Buttons(Popup<BuyUndosPopup>("Buy Undos"), "Buy", "Close");
+        Buttons(Popup<BuyDestroyers>("Buy Destroyers"), "Buy", "Close");
         MakeBuyMessage();
-        Text("Exit Lives Counter", Popup<ConfirmExitPopup>("Confirm Exit"), 0, 0);
-        Text("Restart Lives Counter", Popup<ConfirmRestartPopup>("Confirm Restart"), 0, 0);
+        Text("Exit Lives Counter", Buttons(Popup<ConfirmExitPopup>("Confirm Exit"), "Exit", "Close"), 0, 0);
+        Text("Restart Lives Counter", Buttons(Popup<ConfirmRestartPopup>("Confirm Restart"), "Restart", "Close"), 0, 0);
         Title("Stars Title", MakeStarsPopup(), "Close", gameplay);
         return bar;
     }

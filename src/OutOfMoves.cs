@@ -6,6 +6,7 @@ using UnityEngine;
 public class OutOfMoves : MonoBehaviour
 {
     public static OutOfMoves Instance;
+    private bool buying;
 
     void Awake()
     {
@@ -25,6 +26,21 @@ public class OutOfMoves : MonoBehaviour
     {
         HidePopup();
         BuyMoreMovesPopup.Instance.Popup();
+        buying = true;
+    }
+
+    // A buy cancelled from this notice leaves no moves: the notice comes back, the game still paused.
+    void Update()
+    {
+        if (buying && BuyMoreMovesPopup.Instance.transform.position.x != 0)
+        {
+            buying = false;
+            if (GameController.Instance.numberOfMoves <= 0)
+            {
+                GameController.Instance.PauseGame();
+                Popup();
+            }
+        }
     }
 
     public void GiveUp()

@@ -59,8 +59,15 @@ public class ScreenManager : MonoBehaviour
 
     public void Back()
     {
+        // A shown popup sits at x = 0; those that parked themselves without NullThePopup are passed
+        // over. One that parks itself and then calls Back (BuyMessage) leaves the popup below shown.
+        int count = popups.Count;
+        while (popups.Count > 0 && (popups.Peek() == null || popups.Peek().transform.position.x != 0))
+            popups.Pop();
         if (popups.Count > 0)
         {
+            if (popups.Count < count)
+                return;
             GameObject popup = popups.Pop();
             if (popup != null)
                 popup.transform.position = new Vector3(5000, popup.transform.position.y, popup.transform.position.z);
