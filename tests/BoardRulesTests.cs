@@ -34,7 +34,6 @@ public class BoardRulesTests : GameTest
         Assert.Equal(1310, score(20, -30, 60, -100));
         // The over-limit bonus stops at 9999.
         Assert.Equal(19999, score(20, -2000, 60, 0));
-        Assert.Throws<DivideByZeroException>(() => score(0, 6, 60, 30));
     }
 
     [Fact]

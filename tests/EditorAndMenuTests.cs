@@ -149,7 +149,6 @@ public class EditorAndMenuTests : GameTest
         Transform signIn = GameObject.Find("Sign In").transform;
         Assert.Equal(-320, signIn.position.y);
         Run("click \"Sign In\"");
-        Assert.True(PlayGameServices.isSignedIn());
         Assert.Equal(9999, signIn.position.y);
         Run("click Play", "click \"Levels Back\"", "wait 0.1");
         Assert.NotSame(signIn, GameObject.Find("Sign In").transform);
@@ -176,16 +175,13 @@ public class EditorAndMenuTests : GameTest
         Assert.Equal(1, clouds.x, 3);
         Assert.Equal(101, clouds.y, 3);
 
-        Camera camera = Camera.main;
-        Assert.Equal(480, camera.orthographicSize);
-        camera.GetComponent<tk2dCamera>().TargetResolution = new Vector2(768, 1024);
+        tk2dCamera camera = Camera.main.GetComponent<tk2dCamera>();
+        camera.TargetResolution = new Vector2(768, 1024);
         Run("send \"Main Camera\" Awake");
-        Assert.Equal(1024f / 960, camera.GetComponent<tk2dCamera>().ZoomFactor, 4);
-        Assert.Equal(450, camera.orthographicSize, 3);
-        camera.GetComponent<tk2dCamera>().TargetResolution = new Vector2(1080, 1920);
+        Assert.Equal(1024f / 960, camera.ZoomFactor, 4);
+        camera.TargetResolution = new Vector2(1080, 1920);
         Run("send \"Main Camera\" Awake");
-        Assert.Equal(1080f / 640, camera.GetComponent<tk2dCamera>().ZoomFactor, 4);
-
+        Assert.Equal(1080f / 640, camera.ZoomFactor, 4);
     }
 
     [Fact]

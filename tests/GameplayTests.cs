@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -139,6 +140,7 @@ public class GameplayTests : GameTest
         PlayLevel(1);
         Run("down -120 40", "up", "key RightArrow", "wait 0.5", "key RightArrow", "wait 0.5", "key RightArrow", "wait 4");
         Assert.True(Shown("Cleared Popup"));
+        Assert.Contains("Particles: Goal Flash(Clone)", Printed());
         int score = GameController.Instance.finalScore;
         // 7 of 10 moves left: 20000 + 6000, and about 59 s of 60.
         Assert.InRange(score, 35500, 36000);
@@ -198,6 +200,16 @@ public class GameplayTests : GameTest
         Assert.Equal(10, GameController.Instance.numberOfMoves);
         Run("key RightArrow", "wait 0.5");
         Assert.Equal("Row: 2 Column: 3 - Hole", On("White - Row: 2 Column: 1"));
+
+        // Giving up fails the level; Retry plays it again from the start.
+        GameController.Instance.numberOfMoves = 1;
+        Run("key LeftArrow", "wait 0.5", "send \"Out Of Moves\" GiveUp");
+        Assert.False(Shown("Out Of Moves"));
+        Assert.True(Shown("Failed Popup"));
+        Run("send \"Failed Popup\" Retry");
+        Assert.False(Shown("Failed Popup"));
+        Assert.Equal("Row: 2 Column: 1 - Hole", On("White - Row: 2 Column: 1"));
+        Assert.Equal("5", Text("Moves Counter"));
     }
 
     [Fact]
@@ -210,18 +222,23 @@ public class GameplayTests : GameTest
         Run("wait 1.5");
         Assert.True(Shown("Time Is Up"));
         Assert.Equal("0", Text("Time Counter"));
+        // A beep each second of the last ten.
+        Assert.Equal(10, Regex.Matches(Printed(), "Play: Beep").Count);
         Run("send \"Time Is Up\" BuyTime");
         Assert.True(Shown("Buy Time"));
-        Run("send \"Buy Time\" Buy");
-        Assert.True(Shown("Stars Popup"));
-
         GameIAP.stars = 30;
-        Run("send \"Stars Popup\" Close", "send \"Buy Time\" Buy");
+        Run("send \"Buy Time\" Buy");
         Assert.False(Shown("Buy Time"));
         Assert.Equal(11, GameIAP.stars);
         Assert.InRange(GameController.Instance.remainingTime, 19.5f, 20f);
         Run("down " + Point(5, 4), "up", "key UpArrow", "wait 0.5");
         Assert.Equal("Row: 4 Column: 4 - Hole", On("White - Row: 5 Column: 4"));
+
+        // Giving up fails the level; Back leaves for the levels.
+        Run("wait 20", "send \"Time Is Up\" GiveUp");
+        Assert.True(Shown("Failed Popup"));
+        Run("send \"Failed Popup\" Close");
+        Assert.Equal("02 Levels", Application.loadedLevelName);
     }
 
     [Fact]

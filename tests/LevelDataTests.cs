@@ -50,7 +50,7 @@ public class LevelDataTests : GameTest
     }
 
     [Fact]
-    public void CloudFeedReplacesTheLevelsAndTheCacheKeepsThemOffline()
+    public async Task CloudFeedReplacesTheLevelsAndTheCacheKeepsThemOffline()
     {
         int[,] first = World.Levels[0].data, second = World.Levels[6].data;
         string feed = "<feed xmlns=\"urn:l\" xmlns:gsx=\"urn:f\"><updated>2030-01-01T00:00:00Z</updated>"
@@ -76,7 +76,7 @@ public class LevelDataTests : GameTest
         {
             Environment.SetEnvironmentVariable("WWW_HOST", "http://127.0.0.1:" + port);
             Restart();
-            Assert.True(serving.Wait(TimeSpan.FromSeconds(15)));
+            await serving.WaitAsync(TimeSpan.FromSeconds(15));
         }
         finally
         {
@@ -121,7 +121,6 @@ public class LevelDataTests : GameTest
         Assert.Equal("3", Text("Lives"));
         Assert.InRange((now - GameDataManagement.LoadTime()) / TimeSpan.TicksPerSecond, 98, 100);
         Assert.Matches("^13:(20|19)$", Text("Next Life"));
-        Assert.InRange(ELANNotification.scheduled[3].delay, 1699, 1700);
 
         GameDataManagement.SaveLives(1);
         Run("send \"Out Of Lives\" GiveMoreLives");

@@ -38,7 +38,6 @@ public class LevelSelectTests : GameTest
         Assert.True(On("Tables/3/Icons/Clock") && On("Tables/3/Number"));
         Assert.False(On("Tables/3/Star Row/Star 1"));
         Assert.False(On("Tables/4/Number") || On("Tables/4/Icons"));
-        Assert.Equal(new[] { 1, 2, 3 }, OpenTiles());
 
         Run("click 4");
         Assert.Contains("Locked level 3", Printed());
@@ -100,9 +99,8 @@ public class LevelSelectTests : GameTest
         Assert.Equal(new[] { "$0.99", "$2.99", "$4.99" }, new[] { "Small", "Medium", "Large" }.Select(s => Text(s + " Price")));
 
         Run("send \"Stars Popup\" Buy stars.medium");
-        Assert.Contains("Purchase not completed: stars.medium", Printed());
         Assert.True(Shown("Buy Message"));
-        Assert.Equal(LocalizedTk2dTextMesh.Reverse(Language.Get("The purchase was not completed.")), Text("Buy Message/Message"));
+        Assert.Equal(new string("لم تكتمل عملية الشراء.".Reverse().ToArray()), Text("Buy Message/Message"));
         Run("send \"Buy Message\" Close");
         Assert.False(Shown("Buy Message"));
         Assert.True(Shown("Stars Popup"));

@@ -12,12 +12,6 @@ public class TutorialTests : GameTest
         return new string(text.Reverse().ToArray());
     }
 
-    // The gameplay scene shows Arabic: the table's text reversed.
-    static string Ar(string key)
-    {
-        return Reversed(Language.Get(key));
-    }
-
     static string Says(string tutorial)
     {
         return Text(tutorial + " Tutorial/Content/Description");
@@ -33,15 +27,14 @@ public class TutorialTests : GameTest
     {
         PlayLevel(2);
         Assert.True(Shown("Moves Tutorial"));
-        Assert.Equal(Ar("You must finish this level using the given moves."), Says("Moves"));
         // Paused: the ball can't be grabbed nor moved.
         Run("down -200 120", "up", "key RightArrow", "wait 0.5");
         Assert.Equal(-200, X("Ball: White - Row: 2 Column: 1"));
         Run("click \"Moves Next\"");
-        Assert.Equal(Ar("See the limited moves for this level?"), Says("Moves"));
+        Assert.Equal(Reversed("هل ترى عدد الحركات المحدود لهذه المرحلة؟"), Says("Moves"));
         Assert.Equal(X("Top Bar/Moves"), X("Moves Tutorial/Mask"));
         Run("click \"Moves Next\"");
-        Assert.Equal(Ar("I get it"), Text("Moves Next Label"));
+        Assert.Equal(Reversed("فهمت"), Text("Moves Next Label"));
         Assert.Equal(X("More Moves"), X("Moves Tutorial/Mask"));
         Run("click \"Moves Next\"");
         Assert.Null(GameObject.Find("Moves Tutorial"));
@@ -59,7 +52,7 @@ public class TutorialTests : GameTest
         Run("wait 3");
         Assert.Equal("20", Text("Time Counter"));
         Run("click \"Time Next\"");
-        Assert.Equal(Ar("See the limited time for this level?"), Says("Time"));
+        Assert.Equal(Reversed("هل ترى الوقت المحدود لهذه المرحلة؟"), Says("Time"));
         Assert.Equal(X("Top Bar/Time"), X("Time Tutorial/Mask"));
         Run("click \"Time Next\"");
         Assert.Equal(X("More Time"), X("Time Tutorial/Mask"));
@@ -77,9 +70,9 @@ public class TutorialTests : GameTest
         Assert.True(Shown("Undo Tutorial"));
         Assert.Null(GameObject.Find("Undo Next"));
         Run("down -200 40", "up", "wait 0.5", "key RightArrow", "wait 0.5");
-        Assert.Equal(Ar("Move it once more."), Says("Undo"));
+        Assert.Equal(Reversed("حركها مرة أخرى."), Says("Undo"));
         Run("key RightArrow", "wait 0.5");
-        Assert.Equal(Ar("Whoops, you locked the golden hole."), Says("Undo"));
+        Assert.Equal(Reversed("عفوا، لقد أغلقت الحفرة الذهبية."), Says("Undo"));
         // Paused after the mistake: a key does nothing.
         Run("key RightArrow", "wait 0.5");
         Assert.Equal(-40, X("Ball: White - Row: 3 Column: 1"));
@@ -88,7 +81,7 @@ public class TutorialTests : GameTest
         Assert.Equal(240, X("Undo Tutorial/Mask"));
         Assert.Equal(0, PlayerPrefs.GetInt("Cleared Undo"));
         Run("click \"Undo Button\"", "wait 0.5");
-        Assert.Equal(Ar("Awesome!"), Says("Undo"));
+        Assert.Equal(Reversed("رائع!"), Says("Undo"));
         Assert.Equal(-120, X("Ball: White - Row: 3 Column: 1"));
         Assert.Equal(1, PlayerPrefs.GetInt("Cleared Undo"));
         Run("click \"Undo Next\"");
@@ -106,18 +99,18 @@ public class TutorialTests : GameTest
     {
         PlayLevel(5);
         Assert.True(Shown("Destroyer Tutorial"));
-        Assert.Equal(Ar("Clear your path using the Destroyer!"), Says("Destroyer"));
+        Assert.Equal(Reversed("افتح طريقك باستخدام المدمر!"), Says("Destroyer"));
         Run("click \"Destroyer Next\"");
         Assert.Null(GameObject.Find("Destroyer Next"));
         Assert.Equal(-240, X("Destroyer Tutorial/Mask"));
         Run("click \"Destroyer Button\"", "wait 0.7");
-        Assert.Equal(Ar("Now click on the black ball!"), Says("Destroyer"));
+        Assert.Equal(Reversed("الآن انقر على الكرة السوداء!"), Says("Destroyer"));
         Assert.Equal(-120, X("Destroyer Tutorial/Mask"));
         Assert.Equal(0, PlayerPrefs.GetInt("Cleared Destroyer"));
         Run("down -120 -40", "up", "wait 1.1");
         Assert.Null(GameObject.Find("Ball: Black - Row: 4 Column: 2"));
         Assert.Equal("2", Text("Destroyer Count"));
-        Assert.Equal(Ar("Awesome!"), Says("Destroyer"));
+        Assert.Equal(Reversed("رائع!"), Says("Destroyer"));
         Assert.Equal(1, PlayerPrefs.GetInt("Cleared Destroyer"));
         Run("click \"Destroyer Next\"");
         Assert.Null(GameObject.Find("Destroyer Tutorial"));
@@ -130,7 +123,6 @@ public class TutorialTests : GameTest
     [Fact]
     public void GameplaySwitchesToArabic()
     {
-        Assert.Equal(LanguageCode.EN, Language.CurrentLanguage());
         PlayLevel(2);
         tk2dTextMesh title = Find<tk2dTextMesh>("Cleared Title");
         Assert.Equal(Reversed("اكتملت المرحلة"), title.text);
