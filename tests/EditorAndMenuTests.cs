@@ -120,9 +120,9 @@ public class EditorAndMenuTests : GameTest
     {
         AudioSource music = Find<AudioSource>("Music");
         Assert.Equal(0.3f, music.volume);
-        Host.SetFocus(false);
+        Run("focus false");
         Assert.Equal(0f, music.volume);
-        Host.SetFocus(true);
+        Run("focus true");
         Assert.Equal(0.3f, music.volume);
 
         Run("click Play", "click \"Levels Back\"", "wait 0.1");
@@ -133,8 +133,8 @@ public class EditorAndMenuTests : GameTest
         Restart();
         music = Find<AudioSource>("Music");
         Assert.Equal(0f, music.volume);
-        Host.SetFocus(false);
-        Host.SetFocus(true);
+        Run("focus false");
+        Run("focus true");
         Assert.Equal(0f, music.volume);
     }
 
@@ -177,10 +177,10 @@ public class EditorAndMenuTests : GameTest
 
         tk2dCamera camera = Camera.main.GetComponent<tk2dCamera>();
         camera.TargetResolution = new Vector2(768, 1024);
-        Run("send \"Main Camera\" Awake");
+        camera.SendMessage("Awake");
         Assert.Equal(1024f / 960, camera.ZoomFactor, 4);
         camera.TargetResolution = new Vector2(1080, 1920);
-        Run("send \"Main Camera\" Awake");
+        camera.SendMessage("Awake");
         Assert.Equal(1080f / 640, camera.ZoomFactor, 4);
     }
 

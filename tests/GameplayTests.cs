@@ -188,6 +188,10 @@ public class GameplayTests : GameTest
             Run("key " + key + "Arrow", "wait 0.5");
         }
         Assert.True(Shown("Out Of Moves"));
+        // Cancelling the buy brings the notice back, the game still paused.
+        Run("send \"Out Of Moves\" BuyMoves", "send \"Buy Moves\" Close", "key LeftArrow", "wait 0.5");
+        Assert.True(Shown("Out Of Moves"));
+        Assert.Equal("0", Text("Moves Counter"));
         Run("send \"Out Of Moves\" BuyMoves");
         Assert.True(Shown("Buy Moves"));
         Run("send \"Buy Moves\" Buy");
@@ -198,7 +202,9 @@ public class GameplayTests : GameTest
         Assert.False(Shown("Buy Moves"));
         Assert.Equal(11, GameIAP.stars);
         Assert.Equal(10, GameController.Instance.numberOfMoves);
-        Run("key RightArrow", "wait 0.5");
+        // Cancelling a buy from the top bar just resumes.
+        Run("click \"More Moves\"", "send \"Buy Moves\" Close", "key RightArrow", "wait 0.5");
+        Assert.False(Shown("Out Of Moves"));
         Assert.Equal("Row: 2 Column: 3 - Hole", On("White - Row: 2 Column: 1"));
 
         // Giving up fails the level; Retry plays it again from the start.

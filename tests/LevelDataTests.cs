@@ -122,16 +122,24 @@ public class LevelDataTests : GameTest
         Assert.InRange((now - GameDataManagement.LoadTime()) / TimeSpan.TicksPerSecond, 98, 100);
         Assert.Matches("^13:(20|19)$", Text("Next Life"));
 
-        GameDataManagement.SaveLives(1);
+        GameDataManagement.SaveLives(0);
+        StarsPopupOffer.offered = true;
+        // Only what a button sends gets through: no refill without paying.
+        Run("click 1", "send \"Out Of Lives\" BuyGameLogic");
+        Assert.Equal(0, LivesCounter.lives);
+        Assert.Contains("Error: no button sends BuyGameLogic", Printed());
         Run("send \"Out Of Lives\" GiveMoreLives");
         Assert.True(Shown("Stars Popup"));
-        Assert.Equal(1, LivesCounter.lives);
+        Assert.Equal(0, LivesCounter.lives);
         Assert.NotNull(GameObject.Find("Lives/Lives Time"));
         GameIAP.stars = 25;
-        Run("send \"Out Of Lives\" GiveMoreLives");
+        Run("click \"Stars Close\"", "send \"Out Of Lives\" GiveMoreLives");
         Assert.Equal(6, GameIAP.stars);
         Assert.Equal("5", Text("Lives"));
         Assert.InRange((GameDataManagement.LoadTime() - now) / TimeSpan.TicksPerSecond, 0, 2);
+        // The refilled popup parked itself: one Back leaves for the menu.
+        Run("click \"Levels Back\"");
+        Assert.Equal(Scenes.Menu, Application.loadedLevelName);
     }
 
     [Fact]

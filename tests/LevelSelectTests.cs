@@ -98,7 +98,7 @@ public class LevelSelectTests : GameTest
         Assert.True(Shown("Stars Popup"));
         Assert.Equal(new[] { "$0.99", "$2.99", "$4.99" }, new[] { "Small", "Medium", "Large" }.Select(s => Text(s + " Price")));
 
-        Run("send \"Stars Popup\" Buy stars.medium");
+        Run("click \"Medium Price\"");
         Assert.True(Shown("Buy Message"));
         Assert.Equal(new string("لم تكتمل عملية الشراء.".Reverse().ToArray()), Text("Buy Message/Message"));
         Run("send \"Buy Message\" Close");

@@ -121,8 +121,9 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
-    public void GameplaySwitchesToArabic()
+    public void EveryScreenIsInArabicFromTheMenuOn()
     {
+        Assert.Equal(Reversed("العب"), Text("Play Label"));
         PlayLevel(2);
         tk2dTextMesh title = Find<tk2dTextMesh>("Cleared Title");
         Assert.Equal(Reversed("اكتملت المرحلة"), title.text);
@@ -130,6 +131,8 @@ public class TutorialTests : GameTest
         Assert.Equal(Reversed("العب"), Text("Objective Popup/Play/Play Label"));
         Assert.Equal(Reversed("عليك إنهاء هذه المرحلة بعدد الحركات المتاح."), Says("Moves"));
         Assert.Equal("TunisiaSmalldata", Find<tk2dTextMesh>("Moves Tutorial/Content/Description").font.name);
-        Assert.Contains("Notification scheduled: 2 " + Reversed("اشتقنا إليك!") + " in 1 days", Printed());
+        string printed = Printed();
+        Assert.Contains("Notification scheduled: 2 " + Reversed("اشتقنا إليك!") + " in 1 days", printed);
+        Assert.DoesNotContain("Notification Title", printed);
     }
 }
