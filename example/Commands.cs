@@ -107,14 +107,7 @@ public class Commands
             {
                 return Error("no button sends " + words[2] + " to " + words[1]);
             }
-            if (arg == null)
-            {
-                go.SendMessage(words[2]);
-            }
-            else
-            {
-                go.SendMessage(words[2], arg);
-            }
+            Scenes.Send(go, words[2], arg);
             Host.RunFrame();
             return true;
         }

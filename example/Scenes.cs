@@ -71,18 +71,23 @@ public static partial class Scenes
     {
         wired.RemoveAll(w => w.Item1 == null);
         wired.Add(Tuple.Create(target, method, arg));
-        item.OnClick += () =>
-        {
-            if (arg == null)
-            {
-                target.SendMessage(method);
-            }
-            else
-            {
-                target.SendMessage(method, arg);
-            }
-        };
+        item.OnClick += () => Send(target, method, arg);
         return item;
+    }
+
+    /// <summary>
+    /// The message a button sends: with its argument, if it has one.
+    /// </summary>
+    public static void Send(GameObject target, string method, object arg)
+    {
+        if (arg == null)
+        {
+            target.SendMessage(method);
+        }
+        else
+        {
+            target.SendMessage(method, arg);
+        }
     }
 
     /// <summary>
@@ -218,9 +223,7 @@ public static partial class Scenes
         banner.alignSide = AlignSide.Up;
         banner.paddingY = -40;
         GameObject footer = Make("Footer", null, 0, -400);
-        tk2dTextMesh footerNote = Text("Footer Note", null, 0, -380, "Made with care");
-        Localized(footerNote);
-        AlignObject note = footerNote.gameObject.AddComponent<AlignObject>();
+        AlignObject note = Localized(Text("Footer Note", null, 0, -380, "Made with care")).gameObject.AddComponent<AlignObject>();
         note.alignSide = AlignSide.Down;
         note.paddingY = 30;
         note.parentToBe = footer;
@@ -248,8 +251,7 @@ public static partial class Scenes
         LivesCounter counter = lives.gameObject.AddComponent<LivesCounter>();
         counter.livesText = lives;
         counter.livesTime = Text("Lives Time", lives.gameObject, 80, 0);
-        counter.livesFull = Text("Lives Full", lives.gameObject, 80, 0, "Full");
-        Localized(counter.livesFull);
+        counter.livesFull = Localized(Text("Lives Full", lives.gameObject, 80, 0, "Full"));
         lives.gameObject.AddComponent<tk2dUIItem>().OnClick += counter.LevelScreenOutOfLivesPopup;
         Text("Next Life", null, -200, 400).gameObject.AddComponent<SetLivesTimer>();
 

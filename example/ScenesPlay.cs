@@ -18,12 +18,8 @@ public static partial class Scenes
         GameObject objective = Popup("Objective Popup");
         ObjectivePopup popup = objective.AddComponent<ObjectivePopup>();
         popup.popUpIcon = Sprite("Objective Icon", objective, 0, 150);
-        tk2dTextMesh movesGoal = Text("Moves Goal", objective, 0, 50, "Finish within the moves");
-        tk2dTextMesh timeGoal = Text("Time Goal", objective, 0, 50, "Finish within the time");
-        Localized(movesGoal);
-        Localized(timeGoal);
-        popup.movesDescription = movesGoal.gameObject;
-        popup.timeDescription = timeGoal.gameObject;
+        popup.movesDescription = Localized(Text("Moves Goal", objective, 0, 50, "Finish within the moves")).gameObject;
+        popup.timeDescription = Localized(Text("Time Goal", objective, 0, 50, "Finish within the time")).gameObject;
         popup.playButton = Button("Play", objective, 0, -150, objective, "Play");
         Button("Close", objective, 0, -250, objective, "Close");
         Localized(Text("Play Label", popup.playButton.gameObject, 0, 0, "Play"));
@@ -212,9 +208,10 @@ public static partial class Scenes
     /// <summary>
     /// The mesh's text is a key of Resources/Languages/AR.txt.
     /// </summary>
-    static void Localized(tk2dTextMesh mesh)
+    static tk2dTextMesh Localized(tk2dTextMesh mesh)
     {
         mesh.gameObject.AddComponent<LocalizedTk2dTextMesh>();
+        return mesh;
     }
 
     static GameObject CellPrefab<T>(string name) where T : Grid

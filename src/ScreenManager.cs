@@ -69,8 +69,7 @@ public class ScreenManager : MonoBehaviour
             if (popups.Count < count)
                 return;
             GameObject popup = popups.Pop();
-            if (popup != null)
-                popup.transform.position = new Vector3(5000, popup.transform.position.y, popup.transform.position.z);
+            popup.transform.position = new Vector3(5000, popup.transform.position.y, popup.transform.position.z);
         }
         else if (history.Count > 0)
         {
