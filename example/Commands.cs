@@ -90,6 +90,10 @@ public class Commands
                 {
                     return Error(go == null ? "no active object " + words[1] : words[1] + " is not a button");
                 }
+                if (!OnScreen(go))
+                {
+                    return Error(words[1] + " is off the screen");
+                }
                 item.Click();
                 Host.RunFrame();
                 return true;
@@ -103,9 +107,14 @@ public class Commands
                 return Error("no active object " + words[1]);
             }
             object arg = words.Count == 4 ? ParseArgument(words[3]) : null;
-            if (!Scenes.Sends(go, words[2], arg))
+            List<GameObject> buttons = Scenes.Senders(go, words[2], arg);
+            if (buttons.Count == 0)
             {
                 return Error("no button sends " + words[2] + " to " + words[1]);
+            }
+            if (!buttons.Exists(OnScreen))
+            {
+                return Error(words[1] + " is off the screen");
             }
             Scenes.Send(go, words[2], arg);
             Host.RunFrame();
@@ -130,6 +139,20 @@ public class Commands
     {
         Console.WriteLine("Error: " + message);
         return true;
+    }
+
+    /// <summary>
+    /// Where a tap can reach: active, and inside the main camera's view.
+    /// </summary>
+    static bool OnScreen(GameObject go)
+    {
+        Camera camera = Camera.main;
+        if (camera == null || !go.activeInHierarchy)
+        {
+            return false;
+        }
+        Vector3 p = camera.WorldToScreenPoint(go.transform.position);
+        return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
     }
 
     /// <summary>

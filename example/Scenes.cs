@@ -16,8 +16,8 @@ public static partial class Scenes
 
     static readonly string[] productIds = { "stars.small", "stars.medium", "stars.large" };
     static readonly string[] prices = { "$0.99", "$2.99", "$4.99" };
-    // What the scenes' buttons send: `send` delivers these alone.
-    static readonly List<Tuple<GameObject, string, object>> wired = new List<Tuple<GameObject, string, object>>();
+    // Each button of the scenes with what it sends: `send` delivers these alone.
+    static readonly List<Tuple<tk2dUIItem, GameObject, string, object>> wired = new List<Tuple<tk2dUIItem, GameObject, string, object>>();
 
     public static void Register()
     {
@@ -69,8 +69,8 @@ public static partial class Scenes
 
     public static tk2dUIItem Wire(tk2dUIItem item, GameObject target, string method, object arg = null)
     {
-        wired.RemoveAll(w => w.Item1 == null);
-        wired.Add(Tuple.Create(target, method, arg));
+        wired.RemoveAll(w => w.Item1 == null || w.Item2 == null);
+        wired.Add(Tuple.Create(item, target, method, arg));
         item.OnClick += () => Send(target, method, arg);
         return item;
     }
@@ -91,11 +91,11 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// Whether a button of the loaded scenes sends that message to `target`.
+    /// The buttons of the loaded scenes that send that message to `target`.
     /// </summary>
-    public static bool Sends(GameObject target, string method, object arg)
+    public static List<GameObject> Senders(GameObject target, string method, object arg)
     {
-        return wired.Exists(w => w.Item1 == target && w.Item2 == method && Equals(w.Item3, arg));
+        return wired.FindAll(w => w.Item1 != null && w.Item2 == target && w.Item3 == method && Equals(w.Item4, arg)).ConvertAll(w => w.Item1.gameObject);
     }
 
     public static BoxCollider Box(GameObject go, float width, float height)

@@ -84,8 +84,10 @@ public static partial class Scenes
 
         GameObject list = Make("Level List", null, 0, 0);
         GoogleSpreadsheetDataFetcher fetcher = list.AddComponent<GoogleSpreadsheetDataFetcher>();
-        tk2dUIScrollableArea area = Make("List Scroll", list, -260, 370).AddComponent<tk2dUIScrollableArea>();
-        fetcher.parent = Make("List Content", area.gameObject, 0, 0);
+        // A drag that starts on the strip scrolls the entries.
+        tk2dUIScrollableArea area = Make("List Scroll", list, 0, 370).AddComponent<tk2dUIScrollableArea>();
+        Box(area.gameObject, 640, 100);
+        fetcher.parent = Make("List Content", area.gameObject, -260, 0);
         area.contentContainer = fetcher.parent;
         fetcher.scrollableArea = area;
         fetcher.levelBack = Sprite("List Back", list, 0, 370, 0.5f).gameObject;

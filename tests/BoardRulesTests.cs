@@ -97,7 +97,7 @@ public class BoardRulesTests : GameTest
     [Fact]
     public void EditorShowsTheLimitsOfABossLevelAsOfANormalOne()
     {
-        Run("click \"Editor Button\"", "click b055");
+        Run("click \"Editor Button\"", "down 300 370", "move 0 370", "up", "click b055");
         Assert.Equal("90", Text("Time Counter"));
         Assert.Equal("20", Text("Moves Counter"));
     }

@@ -78,7 +78,9 @@ public class EditorAndMenuTests : GameTest
     {
         PaintLevel();
         Assert.Null(GameObject.Find("Ball: White - Row: 3 Column: 1"));
-        Run("click Try");
+        // No move made yet: Retry restarts at once.
+        Run("click Try", "click Retry");
+        Assert.False(Shown("Confirm Restart"));
         Assert.Equal(310, GameController.Instance.levelInfo.data[3, 4]);
         Assert.NotNull(GameObject.Find("Row: 3 Column: 4 - Goal"));
         // The blocker keeps the taps off the spots while the level plays.

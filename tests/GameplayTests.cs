@@ -286,11 +286,7 @@ public class GameplayTests : GameTest
         Assert.Equal("Row: 3 Column: 2 - Hole", On("White - Row: 3 Column: 2"));
         Assert.Equal(10, GameController.Instance.numberOfMoves);
         Assert.True(Shown("Objective Popup"));
-
-        // This attempt cost no life yet: Retry restarts at once.
-        Run("click Retry");
-        Assert.False(Shown("Confirm Restart"));
-        Run("click Back");
+        Run("click \"Objective Popup/Play\"", "click Back");
         Assert.True(Shown("Confirm Exit"));
         Run("send \"Confirm Exit\" Exit");
         Assert.Equal("02 Levels", Application.loadedLevelName);
