@@ -57,7 +57,7 @@ public class AlignObject : MonoBehaviour
 			{
 				// Each item moves by its index times the extra width; at fitRate 1.125 index 2
 				// shifts 160 units.
-				transform.position = new Vector3((int)(transform.localPosition.x + (itemIndex * (fitRate-1) * 640)),transform.position.y,transform.position.z);
+				transform.localPosition = new Vector3((int)(transform.localPosition.x + (itemIndex * (fitRate-1) * 640)),transform.localPosition.y,transform.localPosition.z);
 			}
 		}
 

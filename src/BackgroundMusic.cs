@@ -58,8 +58,8 @@ public class BackgroundMusic : MonoBehaviour {
 				BackgroundMusic.Instance.audio.volume = 0f;
 			}
 		}
-		// Destroys the component, not its game object.
-		Destroy(BackgroundMusic.Instance);
+		// Destroys the music player with its audio source.
+		Destroy(BackgroundMusic.Instance.gameObject);
 		
 		
 	}

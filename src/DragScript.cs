@@ -21,10 +21,10 @@ public class DragScript : MonoBehaviour {
         foreach (Touch touch in Input.touches) {
             if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved) {
 
-                // Pans by the finger's pixel movement times the frame time; with several fingers
-                // each one adds its own step.
-                float xPos = gameObject.transform.position.x + touch.deltaPosition.x * Time.deltaTime;
-                float yPos = gameObject.transform.position.y + touch.deltaPosition.y * Time.deltaTime;
+                // Pans by the finger's pixel movement in world units, so the object follows the
+                // finger; with several fingers each one adds its own step.
+                float xPos = gameObject.transform.position.x + touch.deltaPosition.x * scale;
+                float yPos = gameObject.transform.position.y + touch.deltaPosition.y * scale;
 
                 transform.position = new Vector3(xPos, yPos, 1);
             }

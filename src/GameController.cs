@@ -111,18 +111,19 @@ public class GameController : MonoBehaviour {
 
     /// <summary>
     /// With an empty goal list the loop never runs, so the level counts as complete at once. Every
-    /// goal must hold a white, red or blue ball. Black balls never count.
+    /// goal must hold a white, red or blue ball. Black balls never count. A pause or a popup that
+    /// stopped the game keeps it stopped when the goals are not all filled.
     /// </summary>
     void CheckIfLevelIsFinished()
     {
         if (gridGoalList != null)
         {
 
-            gameIsComlete = true;
+            bool allGoalsFilled = true;
 
             for (int i = 0; i < gridGoalList.Count; i++)
             {
-                gameIsComlete = gameIsComlete && gridGoalList[i].ball != null
+                allGoalsFilled = allGoalsFilled && gridGoalList[i].ball != null
                     && ( gridGoalList[i].ball.tag == "WhiteBall" 
                             || gridGoalList[i].ball.tag == "RedBall" 
                             || gridGoalList[i].ball.tag == "BlueBall");
@@ -131,8 +132,9 @@ public class GameController : MonoBehaviour {
 
             // levelCleared stops a second LevelFinished from starting if the check runs again
             // after the win.
-            if (gameIsComlete && !levelCleared)
+            if (allGoalsFilled && !levelCleared)
             {
+                gameIsComlete = true;
                 StartCoroutine(LevelFinished());
             }
             else
@@ -166,10 +168,9 @@ public class GameController : MonoBehaviour {
 
         // Score partially calculated from Time
         float timeNetRaw = remainingTime; // To equalize with user count
-        // The same clamp for time. Float division by zero does not throw but gives infinity or
-        // NaN.
+        // The same clamp for time. An unknown time limit (zero) adds no time share.
         timeNetRaw = (timeNetRaw < -lastKnownTime) ? -lastKnownTime : timeNetRaw; // Maximum movesNetScore is 10000
-        float timeNet = 10000f * timeNetRaw / lastKnownTime; // 10000 presents the max score that can be derived from this aspect
+        float timeNet = lastKnownTime == 0 ? 0 : 10000f * timeNetRaw / lastKnownTime; // 10000 presents the max score that can be derived from this aspect
 
         // Score partially calculated from Move -> score and Time -> score
         int movesScore = (numberOfMoves - 1) < 0 ? -(numberOfMoves - 1) * 10 : 0;
@@ -872,7 +873,8 @@ public class GameController : MonoBehaviour {
                                     + ":" + GameDataManagement.LoadLevelScoreDataAsStars(Instance.levelInfo.checksum));                                        
                             } else {
                                 // Tapping a black ball without a bomb locks input briefly and
-                                // shakes the ball. It is logged as a wrong move.
+                                // shakes the ball. It is logged as a wrong move, and leaves no ball
+                                // for the keys to move.
                                 TempLockMovement();
                                 iTween.ShakePosition( ball.gameObject, new Vector3(8,8,0), 0.2f );
                                 gameObject.audio.clip = blackBallErrorSound;
@@ -884,6 +886,7 @@ public class GameController : MonoBehaviour {
                                     + ":" + LivesCounter.lives
                                     + ":" + GameDataManagement.LoadLevelScoreDataAsStars(Instance.levelInfo.checksum)
                                     + ":" + "black");
+                                ball = null;
                             }
                         }
                         else if( hit.collider.gameObject.tag == "Rotateable Dash Hole" && Input.GetMouseButtonDown(0)) {

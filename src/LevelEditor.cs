@@ -29,15 +29,15 @@ public class LevelEditor : MonoBehaviour {
 	}
 		
 	/// <summary>
-	/// Mouse button state gates the read, but the position comes from the first touch, so this only
-	/// works where a touch is present while the button reads as held.
+	/// Mouse button state gates the read, and the mouse position stands for the first touch too, so
+	/// this works with a mouse as on a phone.
 	/// </summary>
 	void Update () {
 		
 		if (Input.GetMouseButton(0)) {
 
 			RaycastHit hit;
-			Ray ray = Camera.main.ScreenPointToRay(Input.touches[0].position);
+			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 	    
 			if (Physics.Raycast(ray, out hit, 300) )
 			{

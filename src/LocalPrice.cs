@@ -16,6 +16,12 @@ public class LocalPrice : MonoBehaviour
         Debug.Log("Updated price text: "+formattedPrice);
             GameIAP.OnProductsLoadEvent -= SetTextMesh;
     }
+
+    // A price text destroyed before the products load leaves the static event too.
+    void OnDestroy()
+    {
+        GameIAP.OnProductsLoadEvent -= SetTextMesh;
+    }
     // Use this for initialization
     void Start()
     {

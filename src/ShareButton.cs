@@ -11,13 +11,17 @@ public class ShareButton : MonoBehaviour
 	void Start () 
     {
         uiItem = GetComponent<tk2dUIItem>();
-        // Hooks the tk2d click event; every click opens androidUrl.
+        // Hooks the tk2d click event; a click opens the URL of the device's platform.
         uiItem.OnClick += OpenURL;
 	}
 
     void OpenURL()
     {
+#if UNITY_IPHONE
+        Application.OpenURL(iosUrl);
+#else
         Application.OpenURL(androidUrl);
+#endif
     }
 
 	// Update is called once per frame

@@ -44,13 +44,14 @@ public class World : MonoBehaviour
     {
         get
         {
-            // Lazy path for access before Awake. It needs Instance already set in order to start
-            // the fetch.
+            // Lazy path for access before Awake. It starts the fetch only where Instance is already
+            // set; else Awake starts it.
             if (levels == null)
             {
                 levels = new List<LevelInfo>(); 
                 LoadLevels(GetLocalLevels());
-                Instance.StartCoroutine(LoadLevels());
+                if (Instance != null)
+                    Instance.StartCoroutine(LoadLevels());
             }
             return levels;
         }
@@ -80,10 +81,21 @@ public class World : MonoBehaviour
 		else
 		{
 			Debug.Log (("Data fetched from the cloud!"));
-			// Clears only after a successful download, so an offline start keeps the cached list.
+			// Clears only after a successful download, so an offline start keeps the cached list. A
+			// body that holds no feed of levels (a sign-in or error page) gives the cached list back.
+			List<LevelInfo> cached = new List<LevelInfo>(levels);
 			levels.Clear();
-			LoadLevels(www.text);
-			Debug.Log ("Cloud data creation success!");
+			try { LoadLevels(www.text); }
+			catch { levels.Clear(); }
+			if (levels.Count == 0)
+			{
+				levels.AddRange(cached);
+				Debug.Log ("The fetched text holds no levels; the cached ones stay.");
+			}
+			else
+			{
+				Debug.Log ("Cloud data creation success!");
+			}
 			
 			
 		}

@@ -34,6 +34,8 @@ public class BoardRulesTests : GameTest
         Assert.Equal(1310, score(20, -30, 60, -100));
         // The over-limit bonus stops at 9999.
         Assert.Equal(19999, score(20, -2000, 60, 0));
+        // No time limit (the clock counts up): no time share.
+        Assert.Equal(22500, score(20, 6, 0, 7));
     }
 
     [Fact]

@@ -171,11 +171,11 @@ public class EditorAndMenuTests : GameTest
         Assert.Equal("Footer", note.parent.name);
         Assert.Equal(new Vector3(0, -450, 0), note.position);
 
-        // Pans by the finger's movement in pixels times the frame time.
+        // Follows the finger.
         Run("down 0 100", "move 60 100", "move 60 160", "up");
         Vector3 clouds = GameObject.Find("Clouds").transform.position;
-        Assert.Equal(1, clouds.x, 3);
-        Assert.Equal(101, clouds.y, 3);
+        Assert.Equal(60, clouds.x, 3);
+        Assert.Equal(160, clouds.y, 3);
 
         tk2dCamera camera = Camera.main.GetComponent<tk2dCamera>();
         camera.TargetResolution = new Vector2(768, 1024);

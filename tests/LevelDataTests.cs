@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -35,6 +36,11 @@ public class LevelDataTests : GameTest
         Assert.Contains("Local Levels Loaded!", printed);
         Assert.DoesNotContain("Loading Resources Asset", printed);
         Assert.Equal(8, World.Levels.Count);
+
+        // A reader before World's Awake gets them too.
+        typeof(World).GetField("levels", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        World.Instance = null;
+        Assert.Equal(8, World.Levels.Count);
     }
 
     static string Entry(string id, int[,] data, string checksum)
@@ -65,16 +71,24 @@ public class LevelDataTests : GameTest
         HttpListener server = new HttpListener();
         server.Prefixes.Add("http://127.0.0.1:" + port + "/");
         server.Start();
+        // The feed, then a sign-in page.
+        string[] bodies = { feed, "<html><body>Please sign in<br></body></html>" };
         Task serving = Task.Run(() =>
         {
-            HttpListenerContext context = server.GetContext();
-            byte[] body = Encoding.UTF8.GetBytes(feed);
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
+            foreach (string text in bodies)
+            {
+                HttpListenerContext context = server.GetContext();
+                byte[] body = Encoding.UTF8.GetBytes(text);
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }
         });
+        string printed;
         try
         {
             Environment.SetEnvironmentVariable("WWW_HOST", "http://127.0.0.1:" + port);
+            Restart();
+            printed = Printed();
             Restart();
             await serving.WaitAsync(TimeSpan.FromSeconds(15));
         }
@@ -83,7 +97,8 @@ public class LevelDataTests : GameTest
             server.Close();
             Environment.SetEnvironmentVariable("WWW_HOST", "http://127.0.0.1:9");
         }
-        Assert.Contains("Cloud data creation success!", Printed());
+        Assert.Contains("Cloud data creation success!", printed);
+        Assert.Contains("the cached ones stay", Printed());
         Assert.Equal(new[] { "c1", "c2" }, Names());
         Assert.Equal(second, World.Levels[1].data);
         Assert.Equal("c2 Tester OK World 9-1", World.Levels[1].message);
