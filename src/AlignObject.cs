@@ -16,7 +16,7 @@ public class AlignObject : MonoBehaviour
 	void Start () 
 	{
 
-		DELAYITHAHAHA();
+		Align();
 
 	}
 
@@ -24,7 +24,7 @@ public class AlignObject : MonoBehaviour
 	/// Aligns the object to a screen edge and rescales it for screens wider than the 640 by 960
 	/// layout.
 	/// </summary>
-	void DELAYITHAHAHA()
+	void Align()
 	{
 		float screenRatio = (float)Screen.height / (float)Screen.width;
 		// fitRate is 1 at a 1.5 ratio; at 4:3 (ratio 1.333) it is 960 / 853.3 = 1.125.

@@ -116,7 +116,7 @@ public class DirectionalGrid : Grid {
     /// Walks past the starting cell and returns the first cell with no ball, or null at the board
     /// edge.
     /// </summary>
-    public static Grid GetEmtpyGridInDirection(Grid grid, Direction direction) {
+    public static Grid GetEmptyGridInDirection(Grid grid, Direction direction) {
         Grid start = grid.GetGrid(direction);
 
         for (Grid check = start; check != null; check = check.GetGrid(direction)) {

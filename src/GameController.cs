@@ -17,7 +17,7 @@ public class GameController : MonoBehaviour {
     public AudioClip goalFlashSound;
 
     private List<Grid> gridGoalList;
-    private bool gameIsComlete;
+    private bool gameIsComplete;
     private bool clearedPoppedOnce;
 
     public ParticleSystem explosion;
@@ -68,19 +68,19 @@ public class GameController : MonoBehaviour {
     {
 
         gridGoalList = goalList;
-        gameIsComlete = false;   
+        gameIsComplete = false;   
     }
 
     public void PauseGame()
     {
         Debug.Log("Pause game");
-        gameIsComlete = true;   
+        gameIsComplete = true;   
     }
 
     public void ResumeGame()
     {
         Debug.Log("Resume game");
-        gameIsComlete = false;   
+        gameIsComplete = false;   
     }
 
    
@@ -134,7 +134,7 @@ public class GameController : MonoBehaviour {
             // after the win.
             if (allGoalsFilled && !levelCleared)
             {
-                gameIsComlete = true;
+                gameIsComplete = true;
                 StartCoroutine(LevelFinished());
             }
             else
@@ -271,7 +271,7 @@ public class GameController : MonoBehaviour {
                 {
                     u.ball.grid = u.grid;
                     u.grid.ball = u.ball;
-                    StartCoroutine(DotheMagicStuffWhenUndoing(u.ball));
+                    StartCoroutine(ReturnToPositionNextFrame(u.ball));
                 }
             }
 
@@ -280,7 +280,7 @@ public class GameController : MonoBehaviour {
         return false;
     }
 
-    IEnumerator DotheMagicStuffWhenUndoing(BallScript ball)
+    IEnumerator ReturnToPositionNextFrame(BallScript ball)
     {
         // A zero wait defers ReturnToPosition to the next frame, after every ball has been
         // relinked.
@@ -609,9 +609,9 @@ public class GameController : MonoBehaviour {
 
     void OutOfMovesChecker() {
         // The out-of-moves popup is only for "Moves" levels with a known limit. Setting
-        // gameIsComlete makes it fire once.
-        if (numberOfMoves <= 0 && levelInfo.type == "Moves" && !gameIsComlete && !unknownMoveCount) {
-            gameIsComlete = true;
+        // gameIsComplete makes it fire once.
+        if (numberOfMoves <= 0 && levelInfo.type == "Moves" && !gameIsComplete && !unknownMoveCount) {
+            gameIsComplete = true;
             OutOfMoves.Instance.Popup();
         }
     }
@@ -678,7 +678,7 @@ public class GameController : MonoBehaviour {
 
         // Running out of time ends "Time" levels only. The clock is forced to show 0.
         if (remainingTime < 0 && levelInfo.type == "Time") {
-            gameIsComlete = true;
+            gameIsComplete = true;
             SetTimeCounter(0);
             TimeIsUp.Instance.Popup();
         }
@@ -700,19 +700,19 @@ public class GameController : MonoBehaviour {
 
     public void GiveMoreTime( float addedTime )
     {
-        gameIsComlete = false;
+        gameIsComplete = false;
         remainingTime += addedTime;
         SetTimeCounter((int) remainingTime);
     }
 
     public void GiveMoreMoves() {
-        gameIsComlete = false;
+        gameIsComplete = false;
         // This sets the count to 10 outright. It does not add 10 to what is left.
         UpdateNumberOfMoves(10);
     }
 
     public void GiveMoreMoves( int more ) {
-        gameIsComlete = false;
+        gameIsComplete = false;
         UpdateNumberOfMoves(numberOfMoves + more);
     }
 
@@ -751,7 +751,7 @@ public class GameController : MonoBehaviour {
         Direction direction = Direction.Other;
 
         //CONTROLLER
-        if( !gameIsComlete && controlEnabled && ball != null) {
+        if( !gameIsComplete && controlEnabled && ball != null) {
             if ( Input.GetKeyDown(KeyCode.RightArrow) || Input.GetKeyDown(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.UpArrow) || Input.GetKeyDown(KeyCode.DownArrow) ) {
                 if ( Input.GetKeyDown( KeyCode.RightArrow ) ) {
                     direction = Direction.Right;
@@ -781,7 +781,7 @@ public class GameController : MonoBehaviour {
         }
 
         // Unlock the controls after countdown has reached zero
-        if (countDown <= 0.0f && !gameIsComlete) {
+        if (countDown <= 0.0f && !gameIsComplete) {
             controlEnabled = true;
         }
 
@@ -790,20 +790,20 @@ public class GameController : MonoBehaviour {
         // For levels other than "Time", the clock starts only after the first move. "Time" levels
         // run once the objective popup is ready.
         if (levelInfo.type != "Time") {
-            if (lastKnownMoves != numberOfMoves && !gameIsComlete) {
+            if (lastKnownMoves != numberOfMoves && !gameIsComplete) {
                 UpdateTimeCount(Time.deltaTime);
             }
         }
-        else if (ObjectivePopup.ready && !gameIsComlete) {
+        else if (ObjectivePopup.ready && !gameIsComplete) {
             UpdateTimeCount(Time.deltaTime);
         }
-        else if (Application.loadedLevelName == "07 Level Editor" && lastKnownMoves != numberOfMoves && !gameIsComlete)
+        else if (Application.loadedLevelName == "07 Level Editor" && lastKnownMoves != numberOfMoves && !gameIsComplete)
         {
             UpdateTimeCount(Time.deltaTime);
         }
 
         // MOUSE CONTROL
-        if ( !gameIsComlete ) {
+        if ( !gameIsComplete ) {
             // Check for mouse down
             if (Input.GetMouseButton(0) && controlEnabled ) {
                 // A new grab is only looked for when no drag is in progress.

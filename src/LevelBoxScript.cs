@@ -15,7 +15,7 @@ public class LevelBoxScript : MonoBehaviour
     tk2dUIItem uiItem;
 
     LevelInfo levelInfo;
-    int proceedingLevelScore;
+    int followingLevelScore;
     int lastFinishedLevelScore;
 
     public bool levelLocked;
@@ -36,9 +36,9 @@ public class LevelBoxScript : MonoBehaviour
         XmlLevelID = int.Parse(gameObject.name) - 1;
         levelInfo = World.Levels[XmlLevelID];
 
-        // The last level has no following level, so its proceeding score stays 0.
+        // The last level has no following level, so followingLevelScore stays 0.
         if (XmlLevelID + 1 < World.Levels.Count) {
-            proceedingLevelScore = GameDataManagement.LoadLevelData(World.Levels[XmlLevelID + 1].checksum);
+            followingLevelScore = GameDataManagement.LoadLevelData(World.Levels[XmlLevelID + 1].checksum);
         }
 
         if (GameDataManagement.lastFinishedLevel > -1) {
@@ -86,7 +86,7 @@ public class LevelBoxScript : MonoBehaviour
 
         // Animate only the tile of the level just finished, and only when the next level is still
         // unplayed, so replays of older levels stay still.
-        if (lastFinishedLevelScore > 0 && GameDataManagement.lastFinishedLevel == XmlLevelID && proceedingLevelScore == 0) {
+        if (lastFinishedLevelScore > 0 && GameDataManagement.lastFinishedLevel == XmlLevelID && followingLevelScore == 0) {
             
             // Star tiles pop in 0.2 seconds apart, starting after half a second.
             iTween.ScaleFrom(star1, iTween.Hash("x", 0f, "y", 0f, "time", 0.4f, "delay", 0.5f, "easeType", iTween.EaseType.easeOutElastic));
@@ -121,14 +121,14 @@ public class LevelBoxScript : MonoBehaviour
     bool IsLocked(int level) {
 
         int score = GameDataManagement.LoadLevelData(World.Levels[level].checksum);
-        int proceedingLevelScore = 0;
+        int precedingLevelScore = 0;
 
         if (level > 0) {
-            proceedingLevelScore = GameDataManagement.LoadLevelData(World.Levels[level - 1].checksum);
+            precedingLevelScore = GameDataManagement.LoadLevelData(World.Levels[level - 1].checksum);
         }
         
         if (level != 0) {
-            if (score == 0 && proceedingLevelScore > 0 || proceedingLevelScore == 0) {
+            if (score == 0 && precedingLevelScore > 0 || precedingLevelScore == 0) {
                 return true;
             }
         }

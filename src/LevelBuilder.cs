@@ -41,7 +41,7 @@ public class LevelBuilder : MonoBehaviour
 
     public void PrepareLevel(int[,] data)
     {
-        DestoryLevelAssets();
+        DestroyLevelAssets();
 
         Grid[,] grids = new Grid[8, 8];
         List<Grid> goals = new List<Grid>();
@@ -192,7 +192,7 @@ public class LevelBuilder : MonoBehaviour
         return new Vector3((col - 4) * 80 + 40, (3 - row) * 80 + 40, z);
     }
 
-    public void DestoryLevelAssets()
+    public void DestroyLevelAssets()
     {
         foreach (GameObject asset in levelAssets)
         {

@@ -75,7 +75,7 @@ public class LevelEditor : MonoBehaviour {
 	}
 	
 	void BuildLevel() {
-		LevelBuilder.Instance.DestoryLevelAssets();
+		LevelBuilder.Instance.DestroyLevelAssets();
 		blocker.SetActive(false);
 		GameController.Instance.PauseGame();
 	}
