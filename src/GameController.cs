@@ -93,9 +93,7 @@ public class GameController : MonoBehaviour {
 
     IEnumerator FlashWithWait(Vector3 pos)
     {
-        ParticleSystem particlesClone;
-
-        particlesClone = (ParticleSystem)Instantiate(goalFlash);
+        ParticleSystem particlesClone = (ParticleSystem)Instantiate(goalFlash);
         particlesClone.transform.position = pos;
         yield return new WaitForSeconds(0.2f);
         particlesClone.Play();
@@ -103,10 +101,6 @@ public class GameController : MonoBehaviour {
         gameObject.audio.clip = goalFlashSound;
         gameObject.audio.pitch = Random.Range(0.8f,1.2f);
         gameObject.audio.Play();
-    }
-
-    public GameController()
-    {
     }
 
     /// <summary>
@@ -335,7 +329,7 @@ public class GameController : MonoBehaviour {
         }
 
         undoStack.Push(undoStructures);
-        Debug.Log(string.Concat(undoStructures.Count.ToString(), ":", undoStack.Count.ToString()));
+        Debug.Log(undoStructures.Count + ":" + undoStack.Count);
     }
 
     IEnumerator WaitForLevelToSettleDown()
@@ -379,7 +373,7 @@ public class GameController : MonoBehaviour {
             // by a bomb would otherwise still be listed.
             GetLevelBalls();
 
-            if (@saveThisMove)
+            if (saveThisMove)
             {
                 SaveLevelState();
             }
@@ -405,7 +399,7 @@ public class GameController : MonoBehaviour {
             if (ball is BlueBallScript)
             {
                 // Do blue ball logic
-                BlueBallScript twin = (BlueBallScript) ball.gameObject.GetComponent<BlueBallScript>().blueBallTwin;
+                BlueBallScript twin = ball.gameObject.GetComponent<BlueBallScript>().blueBallTwin;
                 // A blue twin slides the same way as the moved ball. It is skipped when it is
                 // blocked in that direction.
                 if (twin != null && twin.CanMove(direction))
@@ -417,7 +411,7 @@ public class GameController : MonoBehaviour {
             else if (ball is RedBallScript)
             {
                 // Do red ball logic
-                RedBallScript twin = (RedBallScript) ball.gameObject.GetComponent<RedBallScript>().redBallTwin;
+                RedBallScript twin = ball.gameObject.GetComponent<RedBallScript>().redBallTwin;
 
                 // A red twin slides the opposite way, and is skipped when blocked that way.
                 if (twin != null && twin.CanMove(direction.Opposite()))
@@ -604,7 +598,7 @@ public class GameController : MonoBehaviour {
 
     public void UpdateNumberOfMoves(int amount) {
         numberOfMoves = amount;
-        SetMovesCounter((int)numberOfMoves);
+        SetMovesCounter(numberOfMoves);
     }
 
     void OutOfMovesChecker() {
@@ -818,7 +812,7 @@ public class GameController : MonoBehaviour {
                            || hit.collider.gameObject.tag == "BlueBall") {
                             ball = hit.collider.gameObject.GetComponent<BallScript>();
 
-                            print ( hit.collider.gameObject.name.ToString() + " was hit.");
+                            print ( hit.collider.gameObject.name + " was hit.");
                             whiteBallMovementEnabled = true;
 
                             // Stuff so we can do the math
@@ -846,8 +840,7 @@ public class GameController : MonoBehaviour {
                                 BlackBallDestroyer.Instance.DecreaseDestroyerByOne();
 
                                 // NUKE
-                                ParticleSystem particlesClone;
-                                particlesClone = (ParticleSystem)Instantiate(explosion);
+                                ParticleSystem particlesClone = (ParticleSystem)Instantiate(explosion);
                                 particlesClone.transform.position = ball.transform.position;
                                 // Moves the explosion 20 units toward the camera so that it draws
                                 // in front of the board.

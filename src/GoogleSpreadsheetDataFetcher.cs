@@ -20,7 +20,6 @@ public class GoogleSpreadsheetDataFetcher : MonoBehaviour
 
     void Start()
     {
-        levels = new List<LevelInfo>();
 		levels = World.Levels;
 		ShowListItems ();
     }

@@ -80,7 +80,7 @@ public class World : MonoBehaviour
         }
 		else
 		{
-			Debug.Log (("Data fetched from the cloud!"));
+			Debug.Log ("Data fetched from the cloud!");
 			// Clears only after a successful download, so an offline start keeps the cached list. A
 			// body that holds no feed of levels (a sign-in or error page) gives the cached list back.
 			List<LevelInfo> cached = new List<LevelInfo>(levels);
@@ -153,17 +153,16 @@ public class World : MonoBehaviour
 
 		XmlReader reader = XmlReader.Create(new StringReader(text));
 
-		string t = string.Empty;
-		string updated = t;
-		string owner = t;
-		string checksum = t;
-		string levelid = t;
-		string leveldata = t;
-		string type = t;
-		string moves = t;
-		string time = t;
-		string table = t;
-		string levelposition = t;
+		string updated = string.Empty;
+		string owner = string.Empty;
+		string checksum = string.Empty;
+		string levelid = string.Empty;
+		string leveldata = string.Empty;
+		string type = string.Empty;
+		string moves = string.Empty;
+		string time = string.Empty;
+		string table = string.Empty;
+		string levelposition = string.Empty;
 
 		
 		while(reader.Read())
