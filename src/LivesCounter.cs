@@ -49,7 +49,7 @@ public class LivesCounter : MonoBehaviour {
 		int lifeRewards = (int)timeElapsed / regenDuration;
 		lives += lifeRewards;
 		// Clamped to 0..5, so rewards beyond the cap are dropped.
-		lives = Mathf.Clamp(lives, 0, 5);
+		lives = Mathf.Clamp(lives, 0, maxLivesValue);
 
 		if (lifeRewards > 0)
 		{
@@ -81,11 +81,11 @@ public class LivesCounter : MonoBehaviour {
 
 		// timeElapsed here still holds the value from the previous frame; it is recomputed below
 		// with the new reference time.
-		if (lives < 5 && timeElapsed >= regenDuration)
+		if (lives < maxLivesValue && timeElapsed >= regenDuration)
 		{
 			int lifeRewards = (int)timeElapsed / regenDuration;
 			lives += lifeRewards;
-			lives = Mathf.Clamp(lives, 0, 5);
+			lives = Mathf.Clamp(lives, 0, maxLivesValue);
 
 			if (lifeRewards > 0)
 			{
@@ -118,12 +118,12 @@ public class LivesCounter : MonoBehaviour {
 
 		if (Application.loadedLevelName == "02 Levels")
 		{
-			if (lives < 5)
+			if (lives < maxLivesValue)
 			{
 				livesFull.gameObject.SetActive(false);
 				livesTime.gameObject.SetActive(true);
 			}	
-			else if (lives == 5)
+			else if (lives == maxLivesValue)
 			{
 				livesFull.gameObject.SetActive(true);
 				livesTime.gameObject.SetActive(false);
@@ -143,7 +143,7 @@ public class LivesCounter : MonoBehaviour {
 
 	public void GetFullSetOfLives()
 	{
-		lives = 5;
+		lives = maxLivesValue;
 		timeToCheckWith = currentTime;
 		GameDataManagement.SaveTime(timeToCheckWith);
 	}
@@ -165,7 +165,7 @@ public class LivesCounter : MonoBehaviour {
 		
 		// Leaving full lives starts the regeneration clock now, so time spent while full earns
 		// nothing.
-		if (lives == 5)
+		if (lives == maxLivesValue)
 		{
 			currentTime = UnbiasedTime.Instance.Now().Ticks;
 			timeToCheckWith = currentTime;
@@ -176,9 +176,9 @@ public class LivesCounter : MonoBehaviour {
 		}
 		
 		lives -= 1;
-        lives = Mathf.Clamp(lives, 0, 5);
+        lives = Mathf.Clamp(lives, 0, maxLivesValue);
 
-		if (lives < 5)
+		if (lives < maxLivesValue)
 		{
 			UpdateNotificationDelay();
 		}
@@ -249,10 +249,10 @@ public class LivesCounter : MonoBehaviour {
     public void IncreaseLivesByOne()
     {
         lives += 1;
-        lives = Mathf.Clamp(lives, 0, 5);
+        lives = Mathf.Clamp(lives, 0, maxLivesValue);
 
         // Only the most recently created full-lives reminder is cancelled.
-        if (lives == 5 && fullLivesNotification != null)
+        if (lives == maxLivesValue && fullLivesNotification != null)
         {
             fullLivesNotification.cancel();
         }
