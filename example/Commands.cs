@@ -5,8 +5,7 @@ using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// Plays one typed command a line: what the player's taps and keys would do (shared/DESIGN.md,
-/// "The start").
+/// Plays one typed command a line: what the player's taps and keys would do.
 /// </summary>
 public class Commands
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the played jobs rest on, called on the objects of a level the example built.
+/// The rules the played levels rest on, called on the objects of a level the example built.
 /// </summary>
 public class BoardRulesTests : GameTest
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A level played through the example's scenes and typed commands, one test a job.
+/// A level played through the example's scenes and typed commands.
 /// </summary>
 public class GameplayTests : GameTest
 {
